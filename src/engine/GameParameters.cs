@@ -1,0 +1,6 @@
+namespace Meldator.NeoRetroBox
+{
+	public class GameParameters
+	{
+	}
+}

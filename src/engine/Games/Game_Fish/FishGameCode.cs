@@ -144,8 +144,8 @@ namespace Meldator.NeoRetroBox.Fish
         private void ResetBubble( MovingDecoration bubble )
         {
             bubble.spriteDef = new SpriteDef( BUBBLE_SPRITE_IDS[ UnityEngine.Random.Range( 0, BUBBLE_SPRITE_IDS.Length ) ] );
-			bubble.position = new UnityEngine.Vector2( UnityEngine.Random.Range( 0, gameContent.resolutionWidth ), gameContent.resolutionHeight );
-			bubble.velocity = new UnityEngine.Vector2( 0, UnityEngine.Random.Range( -0.2f, -0.6f ) );
+			bubble.position = new Vector2( UnityEngine.Random.Range( 0, gameContent.resolutionWidth ), gameContent.resolutionHeight );
+			bubble.velocity = new Vector2( 0, UnityEngine.Random.Range( -0.2f, -0.6f ) );
         }
         
         private void ResetFish( MovingDecoration fish )
@@ -154,14 +154,14 @@ namespace Meldator.NeoRetroBox.Fish
             
             if ( UnityEngine.Random.value < 0.5f )
             {
-                fish.position = new UnityEngine.Vector2( gameContent.resolutionWidth + 10, UnityEngine.Random.Range( 0, gameContent.resolutionHeight ) );
-                fish.velocity = new UnityEngine.Vector2( UnityEngine.Random.Range( -2, -0.3f ), 0 );
+                fish.position = new Vector2( gameContent.resolutionWidth + 10, UnityEngine.Random.Range( 0, gameContent.resolutionHeight ) );
+                fish.velocity = new Vector2( UnityEngine.Random.Range( -2, -0.3f ), 0 );
                 fish.flipX = false;
             }
             else
             {
-                fish.position = new UnityEngine.Vector2( -10, UnityEngine.Random.Range( 0, gameContent.resolutionHeight ) );
-                fish.velocity = new UnityEngine.Vector2( UnityEngine.Random.Range( 0.3f, 2 ), 0 );
+                fish.position = new Vector2( -10, UnityEngine.Random.Range( 0, gameContent.resolutionHeight ) );
+                fish.velocity = new Vector2( UnityEngine.Random.Range( 0.3f, 2 ), 0 );
                 fish.flipX = true;
             }
         }
@@ -169,8 +169,8 @@ namespace Meldator.NeoRetroBox.Fish
         private void ResetMine( MovingDecoration mine )
         {
             mine.spriteDef = MINE_DEFS[ UnityEngine.Random.Range( 0, MINE_DEFS.Length ) ];
-            mine.position = new UnityEngine.Vector2( UnityEngine.Random.Range( 0, gameContent.resolutionWidth ), gameContent.resolutionHeight );
-            mine.velocity = new UnityEngine.Vector2( 0, UnityEngine.Random.Range( -0.2f, -0.4f ) );
+            mine.position = new Vector2( UnityEngine.Random.Range( 0, gameContent.resolutionWidth ), gameContent.resolutionHeight );
+            mine.velocity = new Vector2( 0, UnityEngine.Random.Range( -0.2f, -0.4f ) );
         }
 
         private MovingDecoration[] CreateMovingDecorations( int count, Action<MovingDecoration> resetMovingDecoration )
